@@ -261,7 +261,7 @@ namespace BraviRo
       }
 
       //Flow
-      if (Flow)
+      if (Flow && PanelName == "LED1COLOR_SEQ")
       {
         // Rotates the colours in the mirrored blocks. For A,B,C the +0x5F block gets C,A,B, and
         // the +0xBE block gets B,C,A,B from slot 0 on.
@@ -299,8 +299,9 @@ namespace BraviRo
       }
       //Lightvalue
       int pLight = nOffset + 1 ;
-      // Brightness goes in the first byte of each enabled slot of both mirrored blocks.
-      for(int i = 0; nOffset_Type1 > i; i++)
+      // Brightness goes in the first byte of each enabled slot of both mirrored blocks, which
+      // only LED1 has.
+      for(int i = 0; PanelName == "LED1COLOR_SEQ" && nOffset_Type1 > i; i++)
       {  
         m[pLight + 0x5F + i * 4] = LightValue;
         m[pLight + 0xBE + i * 4] = LightValue;

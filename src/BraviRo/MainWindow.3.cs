@@ -436,7 +436,7 @@ namespace BraviRo
         {
             BitmapImage img = new BitmapImage();
             img.BeginInit();
-            img.UriSource = new Uri("pack://application:,,/Resources/PageLed/ColorPickPanel.png");
+            img.UriSource = new Uri("pack://application:,,,/Resources/PageLed/ColorPickPanel.png");
             img.EndInit();
             stride = img.PixelWidth * 4;
             // stride = PixelWidth * 4 assumes four bytes per pixel, with blue, green, red and

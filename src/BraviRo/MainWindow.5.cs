@@ -1,4 +1,4 @@
-using BraviRo.MainPage;
+using MainPage;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -435,12 +435,12 @@ namespace BraviRo
             if (DeviceList[1].Count > 0)
             {
                 DevicePath = DeviceList[1][0].ToString();
-                Functions.HIDSetFeature(new byte[] { 12, 196, 15, 0, 1, 0, 0 }, DevicePath, DevicePath); 
+                Functions.HIDSetFeature(new byte[] { 12, 196, 15, 0, 1, 0, 0 }, DevicePath, DevicePath, 0x404, 0x0C, 1, 0x404, 5); 
 
             }
 
             IcGM.monitorDeviceConnectionStatus(m_hWnd);
-            Functions.HIDSetFeature(new byte[] { 12, 196, 15, 0, 1, 0, 1 }, DevicePath, DevicePath); //show braviro LED
+            Functions.HIDSetFeature(new byte[] { 12, 196, 15, 0, 1, 0, 1 }, DevicePath, DevicePath, 0x404, 0x0C, 1, 0x404, 5); //show braviro LED
 
             //================================================================
             // Launch To System Tray If Need.

@@ -32,7 +32,7 @@ namespace BraviRo
             // The position in GM62.FunctionTable is the returned index, so entries in that table
             // must not be reordered independently of FuncIdx.
             for (int i = 0; i < GM62.FunctionTable.Length; ++i)
-                if (IsSameFunctionCode(function, GM62.FunctionTable[i]))
+                if (IsSameFunctionCode(function, (byte[])GM62.FunctionTable[i]))
                     return i;
 
             return -1;

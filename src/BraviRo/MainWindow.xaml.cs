@@ -43,7 +43,7 @@ namespace BraviRo
                         break;
                 }
 
-                this.saveProfile(Project.ProfileNameByMode[m_Memory.Mode], ref m_Memory.Profile, out result);
+                saveProfile(Project.ProfileNameByMode[m_Memory.Mode], ref m_Memory.Profile, out result);
 
             }
         }

@@ -1,6 +1,3 @@
-using LaserMouse.window;
-using LaserMouse.HIDFunction;
-using LaserMouse.Functions;
 using System;
 using System.Collections;
 using System.Drawing;
@@ -20,6 +17,7 @@ namespace BraviRo {
         internal static System.Collections.ArrayList[] DeviceList;
         public FrameworkElement m_draggedSource = null;
         DlgCalibration m_DlgCali;
+        ICGM62_Revenger_V2.GmDevice IcGM = new ICGM62_Revenger_V2.GmDevice();
         private volatile int gs_cpiValue;
         public bool bIsLockDevice { get; set; }
 

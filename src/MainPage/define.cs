@@ -82,5 +82,35 @@ namespace MainPage
         //Firmware Update
         internal static string updatefail = "Firmware update fail,please plug and re updated mouse firmware!!";
         internal static string updatesuccese = "Firmware update success!!,please plug mouse!!";
+
+        /// <summary>
+        /// Message ids of the key group names, in the same table as Languages.getTranslatedMsg.
+        /// </summary>
+        internal enum LanguageID
+        {
+            KeyAssignment_KeyGroup_Mouse = 140,
+            KeyAssignment_KeyGroup_System,
+            KeyAssignment_KeyGroup_Functions,
+            KeyAssignment_KeyGroup_Media,
+            KeyAssignment_KeyGroup_Launcher,
+            KeyAssignment_KeyGroup_DPIControl,
+            KeyAssignment_KeyGroup_MacroGroup
+        }
+
+        /// <summary>
+        /// Button indices 0 to 11 of getDeviceButtonMemoryOffset(int).
+        /// </summary>
+        internal enum ButtonOrder
+        {
+            Max = 12
+        }
+
+        /// <summary>
+        /// First byte of a button slot (GM62.C_CODE_*).
+        /// </summary>
+        internal enum KeyFunctionType
+        {
+            Macro = 0x06
+        }
     }
 }
