@@ -228,7 +228,7 @@ namespace BraviRo
             if (nLength > MacroFile.C_MACRO_CODE_MAX)
             {
                 setRecording(false);
-                ShowWarningDialog(m_language.getTranslatedMsg(242));
+                DlgWarning.ShowMessage(this, m_language, 242);
                 return;
             }
 
@@ -317,20 +317,20 @@ namespace BraviRo
                 ((m_bCreateNew || !strName.Equals(m_strMacroName, StringComparison.OrdinalIgnoreCase)) &&
                  File.Exists(MainWindow.getFilePath(strName, ".mac"))))
             {
-                ShowWarningDialog(m_language.getTranslatedMsg(241));
+                DlgWarning.ShowMessage(this, m_language, 241);
                 return;
             }
 
             byte[] buffer = MacroFile.buildMacroFile(m_Items, m_Buffer);
             if (buffer == null)
             {
-                ShowWarningDialog(m_language.getTranslatedMsg(242));
+                DlgWarning.ShowMessage(this, m_language, 242);
                 return;
             }
             // An edited macro is renamed first, then overwritten.
             if (MainWindow.saveMacroFile(m_bCreateNew ? strName : m_strMacroName, strName, ref buffer, !m_bCreateNew) == false)
             {
-                ShowWarningDialog(m_language.getTranslatedMsg(234));
+                DlgWarning.ShowMessage(this, m_language, 234);
                 return;
             }
 
@@ -344,21 +344,6 @@ namespace BraviRo
             // The caller compares MACRONAME with the name it opened; nothing was renamed.
             MACRONAME.Text = m_strMacroName;
             this.DialogResult = false;
-        }
-
-        private void ShowWarningDialog(string strMsg)
-        {
-            DlgWarning warning = new DlgWarning();
-            warning.setSelectedLanguage(m_language);
-            warning.setMessage(strMsg);
-            warning.changeSkinToUseOK();
-
-            this.IsEnabled = false;
-            MainWindow.m_CurrentDiloag = warning;
-            warning.Topmost = true;
-            warning.ShowDialog();
-            MainWindow.m_CurrentDiloag = this;
-            this.IsEnabled = true;
         }
     }
 }

@@ -212,7 +212,7 @@ namespace BraviRo
                 if (strName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 ||
                     MainWindow.IsNameNotExist(MainWindow.getFilePath(strName, ".grp"), true) == false)
                 {
-                    ShowWarningDialog(m_language.getTranslatedMsg(241));
+                    DlgWarning.ShowMessage(this, m_language, 241);
                     return;
                 }
                 strMacroGroupName = strName;
@@ -224,21 +224,6 @@ namespace BraviRo
         private void No_Clicked(object sender, RoutedEventArgs e)
         {
             this.DialogResult = false;
-        }
-
-        private void ShowWarningDialog(string strMsg)
-        {
-            DlgWarning warning = new DlgWarning();
-            warning.setSelectedLanguage(m_language);
-            warning.setMessage(strMsg);
-            warning.changeSkinToUseOK();
-
-            this.IsEnabled = false;
-            MainWindow.m_CurrentDiloag = warning;
-            warning.Topmost = true;
-            warning.ShowDialog();
-            MainWindow.m_CurrentDiloag = this;
-            this.IsEnabled = true;
         }
     }
 }

@@ -142,7 +142,7 @@ namespace BraviRo
             // A new profile, or a renamed one, never overwrites another profile's file.
             else if (File.Exists(Project.ProfileFolder + strName + ".pf"))
             {
-                ShowWarningDialog(m_language.getTranslatedMsg(38));
+                DlgWarning.ShowMessage(this, m_language, 38);
                 return;
             }
             DLG1_PFNAME.Text = strName;
@@ -174,7 +174,7 @@ namespace BraviRo
             // mode to the new name itself.
             if (memory.saveProfileToFile(strName, null, null, null, null) == false)
             {
-                ShowWarningDialog(m_language.getTranslatedMsg(234));
+                DlgWarning.ShowMessage(this, m_language, 234);
                 return;
             }
 
@@ -184,21 +184,6 @@ namespace BraviRo
         private void No_Clicked(object sender, RoutedEventArgs e)
         {
             this.DialogResult = false;
-        }
-
-        private void ShowWarningDialog(string strMsg)
-        {
-            DlgWarning warning = new DlgWarning();
-            warning.setSelectedLanguage(m_language);
-            warning.setMessage(strMsg);
-            warning.changeSkinToUseOK();
-
-            this.IsEnabled = false;
-            MainWindow.m_CurrentDiloag = warning;
-            warning.Topmost = true;
-            warning.ShowDialog();
-            MainWindow.m_CurrentDiloag = this;
-            this.IsEnabled = true;
         }
     }
 }

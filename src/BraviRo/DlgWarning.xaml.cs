@@ -42,6 +42,24 @@ namespace BraviRo
             setYesText();
         }
 
+        /// <summary>
+        /// Shows message id with OK alone over owner, which stays disabled meanwhile.
+        /// </summary>
+        internal static void ShowMessage(Window owner, Languages language, int id)
+        {
+            DlgWarning warning = new DlgWarning();
+            warning.setSelectedLanguage(language);
+            warning.setMessage(language.getTranslatedMsg(id));
+            warning.changeSkinToUseOK();
+
+            owner.IsEnabled = false;
+            MainWindow.m_CurrentDiloag = warning;
+            warning.Topmost = true;
+            warning.ShowDialog();
+            MainWindow.m_CurrentDiloag = owner;
+            owner.IsEnabled = true;
+        }
+
         private void setYesText()
         {
             if (m_language != null)
