@@ -426,7 +426,8 @@ namespace BraviRo
 
             // A rename leaves the file under the new name, so the old .pf file is removed. A
             // missing or locked file is ignored. If loading failed earlier the method returned
-            // before this point, so an unchanged name deletes nothing.
+            // before this point, so an unchanged name deletes nothing. The mode that holds the
+            // profile, the main list and the selection follow the new name.
             if (m_Memory.ProfileName != strProfileName)
             {
                 try
@@ -436,6 +437,9 @@ namespace BraviRo
                 catch (Exception)
                 {
                 }
+                MainWindow.changeProfileByName(strProfileName, m_Memory.ProfileName);
+                bFileListChanged = true;
+                strProfileName = m_Memory.ProfileName;
             }
 
             MainWindow.m_CurrentDiloag = this;
@@ -502,9 +506,8 @@ namespace BraviRo
                             return;
                         }
 
-                        // This strips ".pf" in any case to get the profile name. Because the
-                        // pattern is a regex, the "." matches any character.
-                        string fileName = System.Text.RegularExpressions.Regex.Replace(dlg.SafeFileName, ".pf", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                        // This strips the ".pf" extension in any case to get the profile name.
+                        string fileName = System.Text.RegularExpressions.Regex.Replace(dlg.SafeFileName, @"\.pf$", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                         string fileFullPath = new MainWindow.profileItemConverter().ConvertBack(fileName, null, null, null) as string;
                         // An import never overwrites an existing profile with the same name.
                         if (File.Exists(fileFullPath))
@@ -512,7 +515,9 @@ namespace BraviRo
                             ShowWarningDialog(m_language.getTranslatedMsg(38));
                             return;
                         }
-                        File.Copy(dlg.FileName, fileFullPath);
+                        // An imported profile is in no mode, as a copy is.
+                        memory.Mode = 3;
+                        File.WriteAllBytes(fileFullPath, memory.Profile);
                         this.PROFILELIST.Children.Add(createProfileManageItem(fileName, memory.ModeName, memory.Picture));
                         bFileListChanged = true;
                     }

@@ -583,15 +583,12 @@ namespace BraviRo
         {
             // DPI speed
             int sliderV;
-            // Each DPI level has its own 95-byte LED block, and m_nLEDDpi selects which block to
-            // read.
-            int nDPILED_OFFSET = m_nLEDDpi * 95;
-
+            // The front zone is one setting, written alike into the blocks of DPI 1 to 3, so the
+            // first block is read whatever level is picked.
             int LED_Speed_Address;
             if (m_bLED1Breah)
             {
                 LED_Speed_Address = (int)Global.LedAddrDefine.LED1_Speed_Centisecond;
-                LED_Speed_Address += nDPILED_OFFSET;
 
                 // Breathing speed is one byte, scaled by 20 and capped at 255. For example, 12
                 // gives 240, and anything from 13 up gives 255.
@@ -604,13 +601,11 @@ namespace BraviRo
             else
             {
                 LED_Speed_Address = (int)Global.LedAddrDefine.LED_Swift_Speed;
-                LED_Speed_Address += nDPILED_OFFSET;
-                // The swift speed is a two-byte value, low byte first, with the high byte weighted
-                // by 255 here. After subtracting 100 it is scaled down by 50 and clamped at 0, so
-                // a stored value of 100 or less maps to the fastest end. For example, low 0x2C
-                // (44) and high 0x01 give (44 + 255 - 100) / 50 = 3, and the slider shows 252.
-                // Results above 255 are not clamped.
-                sliderV = (int)(m_Memory[LED_Speed_Address] + m_Memory[(LED_Speed_Address + 1)] * 255 - 100) / 50;
+                // The swift speed is a two-byte value, low byte first. After subtracting 100 it is
+                // scaled down by 50 and clamped at 0, so a stored value of 100 or less maps to the
+                // fastest end. For example, low 0x2C (44) and high 0x01 give (44 + 256 - 100) / 50
+                // = 4, and the slider shows 251. Results above 255 are not clamped.
+                sliderV = (int)(m_Memory[LED_Speed_Address] + m_Memory[(LED_Speed_Address + 1)] * 256 - 100) / 50;
                 if (sliderV < 0)
                 {
                     sliderV = 0;
@@ -641,7 +636,7 @@ namespace BraviRo
                 LED_Speed_Address = (int)Global.LedAddrDefine.LED2_Swift_Speed;
                 // This reads the same two-byte layout as the DPI swift speed, but from the single
                 // logo block with no per-DPI offset.
-                sliderV = (int)(m_Memory[LED_Speed_Address] + m_Memory[(LED_Speed_Address + 1)] * 255 - 100) / 50; 	// 2 Bytes
+                sliderV = (int)(m_Memory[LED_Speed_Address] + m_Memory[(LED_Speed_Address + 1)] * 256 - 100) / 50; 	// 2 Bytes
                 if (sliderV < 0)
                 {
                     sliderV = 0;
@@ -671,10 +666,16 @@ namespace BraviRo
 
         public void ShowCurrentLOGOBrightness()
         {
-            // The returned address is discarded. Logo brightness is always read from one fixed
-            // LED2_Brightness byte, whatever the mode.
-            getCurrentLOGOSequencesAddress();
-            BRIGHT2_SLIDER.Value = m_Memory[(int)Global.LedAddrDefine.LED2_Brightness];
+            // Read where LED2Bright_Changed writes it, as for the front zone.
+            int LED_Brightness_Address = getCurrentLOGOSequencesAddress();
+            if (LED2_ON.IsChecked.Value)
+            {
+                BRIGHT2_SLIDER.Value = m_Memory[LED_Brightness_Address + 0];
+            }
+            else
+            {
+                BRIGHT2_SLIDER.Value = m_Memory[LED_Brightness_Address + 1];
+            }
         }
 
         public void ShowCurrentDpiColorSettings()
@@ -973,7 +974,8 @@ namespace BraviRo
         /// </summary>
         private int getCurrentDPILEDSequencesAddress()
         {
-            int LED_Address = m_nLEDDpi * 95;
+            // The first of the three blocks the writers keep alike, whatever level is picked.
+            int LED_Address = 0;
 
 
             if (LED1_ON.IsChecked.Value)

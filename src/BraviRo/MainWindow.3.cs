@@ -699,7 +699,8 @@ namespace BraviRo
                 // An unknown sender leaves the level unchanged and the UI is not refreshed.
                 return;
             }
-            updateLEDUI_DPILevel(m_nLEDDpi);
+            // Every level shows the front zone's one setting, kept alike in the first three blocks.
+            updateLEDUI_DPILevel(0);
             
         }
 

@@ -80,6 +80,26 @@ namespace BraviRo
                 return Project.MacroFolder + s + ".grp";
             }
         }
+        /// <summary>
+        /// A DPI slider holds steps of 50 CPI, its text box CPI. Text that is not yet a level, under
+        /// 100 or not a whole multiple of 50, goes back to no slider, so a number being typed is
+        /// not rewritten.
+        /// </summary>
+        [ValueConversion( typeof( double ), typeof( string ) )]
+        public class dpiStepConverter : IValueConverter
+        {
+            public object Convert( object value, System.Type targetType, object parameter, CultureInfo culture )
+            {
+                return ( (int)(double)value * 50 ).ToString();
+            }
+            public object ConvertBack( object value, System.Type targetType, object parameter, CultureInfo culture )
+            {
+                int n;
+                if ( !int.TryParse( value as string, out n ) || n < 100 || n % 50 != 0 )
+                    return Binding.DoNothing;
+                return (double)( n / 50 );
+            }
+        }
 
         /// <summary>
         /// GetDCEx flags: each value is a single bit so they can be OR-ed together; Validate sits

@@ -289,7 +289,7 @@ namespace BraviRo
                 for (int i = 0; i < PROFILELIST.Items.Count; i++)
                 {
                     ComboBoxItem item = (ComboBoxItem)PROFILELIST.Items[i];
-                    if (strName == item.Content.ToString())
+                    if (strName == (string)item.DataContext)
                         return i;
                 }
             }

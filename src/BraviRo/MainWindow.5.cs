@@ -587,6 +587,7 @@ namespace BraviRo
             // LED
             //================================================
             createLEDBindValidation();
+            createDpiBindValidation();
 
             //================================================
             // Key
@@ -1187,7 +1188,7 @@ namespace BraviRo
 
             PROFILELIST.ToolTip = item.ToolTip;
 
-            string name = item.Content.ToString();
+            string name = (string)item.DataContext;
 
 
             // Snapshot of the settings before loading. It is saved below when the chosen file is

@@ -96,6 +96,7 @@ namespace BraviRo
             {
                 slider.Minimum = 2;
                 slider.Maximum = 320;
+                slider.IsSnapToTickEnabled = true;
                 slider.Width = 120;
             }
             TextBox[] dpiEdits =

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -216,6 +217,9 @@ namespace BraviRo
                     // Removing the selected item changes the selection, which runs
                     // MacroGroup_Selected and refreshes or clears the macro list.
                     MACROGRPLIST.Items.RemoveAt(MACROGRPLIST.SelectedIndex);
+                    // The first remaining group becomes the current one.
+                    if (MACROGRPLIST.Items.Count > 0)
+                        MACROGRPLIST.SelectedIndex = 0;
                     // Called after the removal, so the item count already excludes the deleted
                     // group.
                     IsMoreThanOneItem(MACROGRPLIST, "Macro", 0);
@@ -235,7 +239,9 @@ namespace BraviRo
             }
             else
             {
-                // With no group selected, the macro list is emptied and editing is disabled.
+                // With no group selected, none is current, the macro list is emptied and editing
+                // is disabled.
+                strCurrentMacroGroupName = null;
                 removeAllMacroItems();
                 MCBTN_EDIT.IsEnabled = false;
             }
@@ -445,8 +451,8 @@ namespace BraviRo
             if (sender is MainWindow)
             {
                 // A drop on the window itself is judged by the dragged button rather than by the
-                // window.
-                if (CheckLeftButton(m_draggedSource))
+                // window. A source that is no mouse button goes on, to be removed from its list.
+                if (IsDeviceButtonSetting(m_draggedSource) && CheckLeftButton(m_draggedSource))
                 {
                     return;
                 }
@@ -498,10 +504,11 @@ namespace BraviRo
                                 return;
                             }
                             else if ((source as System.Windows.Controls.RadioButton).Style == (System.Windows.Style)this.TryFindResource("TSUBBTNSHORTCUT")
-                                && ((byte[])(source as System.Windows.Controls.RadioButton).DataContext)[0] != 130)
+                                && !((byte[])(source as System.Windows.Controls.RadioButton).DataContext).SequenceEqual(GM62.funcHotkey))
                             {
-                                // A shortcut item dragged off is removed from the list. An item
-                                // whose first data byte is 130 stays.
+                                // A shortcut item dragged off is removed from the list and from
+                                // Shortcut.ini. The blank entry stays.
+                                removeShortcut(SHORTCUTLIST.Children.IndexOf(source));
                                 SHORTCUTLIST.Children.Remove(source);
                                 m_draggedSource = null;
                                 return;
@@ -552,11 +559,19 @@ namespace BraviRo
                     (sender as System.Windows.Controls.RadioButton).DataContext = (byte[])source.DataContext;
 
                     // Only a first byte of 6 carries a name. It is taken from the dragged item's
-                    // text and becomes both the label and the stored macro name.
+                    // text, or a mouse button's label, and becomes both the label and the stored
+                    // macro name. A mouse button's macro is taken from that button's group.
                     string pName = String.Empty;
+                    string strTempGroup = strCurrentMacroGroupName;
                     if (((byte[])source.DataContext)[0] == 6)
                     {
-                        pName = source.Content.ToString();
+                        if (IsDeviceButtonSetting(source))
+                        {
+                            pName = getDeviceButtonLabel(source).Content.ToString();
+                            strCurrentMacroGroupName = m_Memory.getMacroGroup(getDeviceButtonIndex(source));
+                        }
+                        else
+                            pName = source.Content.ToString();
                     }
                     // The array passed here is the same one just set as the target's DataContext
                     // and still held by the dragged item. For a first byte of 6 its fifth byte is
@@ -566,6 +581,7 @@ namespace BraviRo
                     {
                         (sender as System.Windows.Controls.RadioButton).Style = t;
                     }
+                    strCurrentMacroGroupName = strTempGroup;
                 }
 
             }
@@ -688,11 +704,10 @@ namespace BraviRo
                                 (targetObj as System.Windows.Controls.RadioButton).Style = tempUI.Style;
                                 (targetObj as System.Windows.Controls.RadioButton).Background = tempUI.Background;
                                 appendLaunchProgram(dlgNewMacro.strPath);
-                                // The new entry is the last child, so its index is Count - 1. That
-                                // index goes into the slot's fifth byte.
+                                // The new entry is the last child, so its index is Count - 1. Its
+                                // code, with that index in the fifth byte, is what gets written.
                                 int nIndex = APPLIST.Children.Count - 1;
-                                m_Memory[nMemOffset] = 15;
-                                m_Memory[nMemOffset + 4] = (byte)nIndex;
+                                function = (byte[])tempUI.DataContext;
                                 setupLauncherForUIX(targetObj, nIndex);
                             }
                             dlgNewMacro = null;
@@ -703,7 +718,7 @@ namespace BraviRo
                             setupLauncherForUIX(targetObj, function[4]);
                         }
                     }
-                    else if (function[0] == 130)
+                    else if (function.SequenceEqual(GM62.funcHotkey))
                     {
                         DlgNewMacro dlgNewMacro = new DlgNewMacro();
                         dlgNewMacro.setSelectedLanguage(language);
@@ -848,9 +863,8 @@ namespace BraviRo
         }
 
         /// <summary>
-        /// Maps a button index to a slot offset. This table is kept apart from the name-based
-        /// overload, so a change to one does not carry over to the other. Indices 8 and 9, and
-        /// anything else not listed, return -1.
+        /// Maps a button index (getDeviceButtonIndex) to the slot offset the name-based overload
+        /// gives that button. Indices 8 and 9, and anything else not listed, return -1.
         /// </summary>
         public int getDeviceButtonMemoryOffset(int nBtnIdx)
         {
@@ -878,15 +892,15 @@ namespace BraviRo
                     }
                 case 5:
                     {
-                        return 0x73;
+                        return 0x69;
                     }
                 case 6:
                     {
-                        return 0x82;
+                        return 0x6E;
                     }
                 case 7:
                     {
-                        return 0x69;
+                        return 0x73;
                     }
                 case 10:
                     {

@@ -184,8 +184,9 @@ namespace BraviRo
             Binding binding = new Binding("Value");
             binding.Source = slider;
             // PropertyChanged validates and pushes to the slider on every keystroke, not only when
-            // focus is lost.
+            // focus is lost. The slider's steps of 50 show as CPI.
             binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            binding.Converter = new dpiStepConverter();
             binding.ValidationRules.Add(new DpiRangeValidationRule());
             text.SetBinding(TextBox.TextProperty, binding);
         }

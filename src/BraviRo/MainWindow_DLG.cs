@@ -509,13 +509,15 @@ namespace BraviRo
                 int v = 0;
                 if (int.TryParse(box.Text, out v))
                 {
-                    // Values under 100 return without being forwarded, so a user can type a
-                    // multi-digit number through short prefixes. Text that does not parse, such as
-                    // an empty box, is still forwarded.
+                    // Values under 100, or not a whole multiple of 50, return without being
+                    // forwarded, so a user can type a multi-digit number through short prefixes.
+                    // Text that does not parse, such as an empty box, is still forwarded.
                     if (v < 100)
                         return;
                     else if (v > 16000)
                         box.Text = "16000";
+                    else if (v % 50 != 0)
+                        return;
                 }
                 DpiEdit_TextChanged(sender);
             }
@@ -586,9 +588,9 @@ namespace BraviRo
             Slider senderSlider = sender as Slider;
             if (senderSlider.Name == "DPI1_SLIDERX")
             {
-                // CPI is stored as a little-endian 16-bit value, low byte first. For example, 1600
-                // is stored as 64 at offset 20 and 6 at offset 21. For each level, the X pair sits
-                // two bytes above the Y pair: DPI1 uses X at 20/21 and Y at 18/19.
+                // CPI is stored in steps of 50 as a little-endian 16-bit value, low byte first. For
+                // example, 12800 is stored as 0 at offset 20 and 1 at offset 21. For each level,
+                // the X pair sits two bytes above the Y pair: DPI1 uses X at 20/21 and Y at 18/19.
                 gs_cpiValue = m_Memory[20] + (m_Memory[21] * 256);
                 m_Memory[20] = (byte)(gs_cpiValue % 256);
                 m_Memory[21] = (byte)(gs_cpiValue / 256);
@@ -783,8 +785,8 @@ namespace BraviRo
 
         private void SliderRelease_Changed(object sender, MouseButtonEventArgs e)
         { 
-            // Release undoes the hold steps in reverse order, then commits the final slider value
-            // into the byte pairs.
+            // Release undoes the hold steps in reverse order. The slider's value has already been
+            // stored through its DPI box's binding; InformCpiChanged then rewrites the byte pairs.
             m_Memory.IsActivated = true;
             m_SystemTick.Start();
             InformCpiChanged(sender);

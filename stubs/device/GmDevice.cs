@@ -230,7 +230,7 @@ namespace ICGM62_Revenger_V2
         /// </summary>
         public void setCurrentProfile(int mode, bool bStore)
         {
-            if (m_DevicePath.Length == 0)
+            if (m_DevicePath.Length == 0 || mode < 0 || mode >= 3)
                 return;
             MainPage.Functions.setCurrentProfile(m_DevicePath, mode);
             if (bStore)
