@@ -334,6 +334,37 @@ namespace BraviRo
         internal Button LED2_RST = new Button();
         internal Image IMG_MASK = new Image();
 
+        /// <summary>
+        /// The fifteen DPI sliders and the twenty DPI boxes, laid out and wired alike.
+        /// </summary>
+        private Slider[] DpiSliders
+        {
+            get
+            {
+                return new[]
+                {
+                    DPI1_SLIDER, DPI2_SLIDER, DPI3_SLIDER, DPI4_SLIDER,
+                    DPI1_SLIDERX, DPI1_SLIDERY, DPI2_SLIDERX, DPI2_SLIDERY,
+                    DPI3_SLIDERX, DPI3_SLIDERY, DPI4_SLIDERX, DPI4_SLIDERY,
+                    SNIPER_SLIDERXY, SNIPER_SLIDERX, SNIPER_SLIDERY
+                };
+            }
+        }
+        private TextBox[] DpiEdits
+        {
+            get
+            {
+                return new[]
+                {
+                    DPI1_XY_X, DPI1_XY_Y, DPI2_XY_X, DPI2_XY_Y,
+                    DPI3_XY_X, DPI3_XY_Y, DPI4_XY_X, DPI4_XY_Y,
+                    DPI1_X, DPI1_Y, DPI2_X, DPI2_Y,
+                    DPI3_X, DPI3_Y, DPI4_X, DPI4_Y,
+                    SNIPER_XY_X, SNIPER_XY_Y, SNIPER_X, SNIPER_Y
+                };
+            }
+        }
+
         private void InitializeLayout()
         {
             // Handlers attach to the control instances held in these fields when InitializeLayout
@@ -364,14 +395,7 @@ namespace BraviRo
             foreach (RadioButton level in new[] { DPI1, DPI2, DPI3, DPI4 })
                 level.Click += SetTo_DPI;
 
-            Slider[] dpiSliders =
-            {
-                DPI1_SLIDER, DPI2_SLIDER, DPI3_SLIDER, DPI4_SLIDER,
-                DPI1_SLIDERX, DPI1_SLIDERY, DPI2_SLIDERX, DPI2_SLIDERY,
-                DPI3_SLIDERX, DPI3_SLIDERY, DPI4_SLIDERX, DPI4_SLIDERY,
-                SNIPER_SLIDERXY, SNIPER_SLIDERX, SNIPER_SLIDERY
-            };
-            foreach (Slider slider in dpiSliders)
+            foreach (Slider slider in DpiSliders)
             {
                 // Thumb marks the mouse-down it captures as handled, so a bubbling MouseDown
                 // handler would not see it. The Preview pair brackets a whole drag from press to
@@ -381,15 +405,7 @@ namespace BraviRo
                 slider.PreviewMouseUp += SliderRelease_Changed;
             }
 
-            TextBox[] dpiEdits =
-            {
-                DPI1_XY_X, DPI1_XY_Y, DPI2_XY_X, DPI2_XY_Y,
-                DPI3_XY_X, DPI3_XY_Y, DPI4_XY_X, DPI4_XY_Y,
-                DPI1_X, DPI1_Y, DPI2_X, DPI2_Y,
-                DPI3_X, DPI3_Y, DPI4_X, DPI4_Y,
-                SNIPER_XY_X, SNIPER_XY_Y, SNIPER_X, SNIPER_Y
-            };
-            foreach (TextBox edit in dpiEdits)
+            foreach (TextBox edit in DpiEdits)
                 edit.TextChanged += DpiEdit_TextChanged;
 
             PBTN_DF.Click += Default_Clicked;

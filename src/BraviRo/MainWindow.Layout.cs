@@ -85,29 +85,14 @@ namespace BraviRo
             DPI3.Content = "DPI 3";
             DPI4.Content = "DPI 4";
             // Levels are kept in steps of 50 CPI, from 100 to 16000 (DpiEdit_TextChanged).
-            Slider[] dpiSliders =
-            {
-                DPI1_SLIDER, DPI2_SLIDER, DPI3_SLIDER, DPI4_SLIDER,
-                DPI1_SLIDERX, DPI1_SLIDERY, DPI2_SLIDERX, DPI2_SLIDERY,
-                DPI3_SLIDERX, DPI3_SLIDERY, DPI4_SLIDERX, DPI4_SLIDERY,
-                SNIPER_SLIDERXY, SNIPER_SLIDERX, SNIPER_SLIDERY
-            };
-            foreach (Slider slider in dpiSliders)
+            foreach (Slider slider in DpiSliders)
             {
                 slider.Minimum = 2;
                 slider.Maximum = 320;
                 slider.IsSnapToTickEnabled = true;
                 slider.Width = 120;
             }
-            TextBox[] dpiEdits =
-            {
-                DPI1_XY_X, DPI1_XY_Y, DPI2_XY_X, DPI2_XY_Y,
-                DPI3_XY_X, DPI3_XY_Y, DPI4_XY_X, DPI4_XY_Y,
-                DPI1_X, DPI1_Y, DPI2_X, DPI2_Y,
-                DPI3_X, DPI3_Y, DPI4_X, DPI4_Y,
-                SNIPER_XY_X, SNIPER_XY_Y, SNIPER_X, SNIPER_Y
-            };
-            foreach (TextBox edit in dpiEdits)
+            foreach (TextBox edit in DpiEdits)
                 edit.Width = 50;
 
             Put(DPISETTINGS, Row(DPTL1, DPI1, DPTL2, DPI2, DPTL3, DPI3, DPTL4, DPI4));
