@@ -164,7 +164,6 @@ namespace BraviRo
                 }
             }
 
-            memory.ProfileName = strName;
             memory.Picture = strPicture;
             memory.LinkProgram1 = DLG1_PATH1NAME.Content.ToString();
             memory.LinkProgram2 = DLG1_PATH2NAME.Content.ToString();

@@ -634,8 +634,8 @@ namespace BraviRo
             else
             {
                 LED_Speed_Address = (int)Global.LedAddrDefine.LED2_Swift_Speed;
-                // This reads the same two-byte layout as the DPI swift speed, but from the single
-                // logo block with no per-DPI offset.
+                // This reads the same two-byte layout as the DPI swift speed, from the logo's own
+                // block.
                 sliderV = (int)(m_Memory[LED_Speed_Address] + m_Memory[(LED_Speed_Address + 1)] * 256 - 100) / 50; 	// 2 Bytes
                 if (sliderV < 0)
                 {

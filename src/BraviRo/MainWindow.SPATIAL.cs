@@ -495,11 +495,12 @@ namespace BraviRo
                         {
                             if ((source as System.Windows.Controls.RadioButton).Style == (System.Windows.Style)this.TryFindResource("TQLAUNCHICON"))
                             {
-                                // A launcher icon dragged off the device removes the palette icon
-                                // and its stored program path, which is found by the icon's
-                                // tooltip.
-                                APPLIST.Children.Remove(source);
+                                // A launcher icon dragged off the device removes its stored
+                                // program path, which is found by the icon's tooltip. The list is
+                                // then built again from the file, so each icon keeps its line's
+                                // number.
                                 removeLaunchProgram(source.ToolTip.ToString());
+                                ListingAppLauchers();
                                 m_draggedSource = null;
                                 return;
                             }
