@@ -165,7 +165,7 @@ namespace BraviRo
         internal const string B86 = "Keyboard Equal Sign";
         internal const string B87 = "Keyboard Int'l 1";
         internal const string B88 = "Keyboard Intl'2";
-        internal const string B89 = "Keyboard Int'l 2";
+        internal const string B89 = "Keyboard Int'l 3";
         internal const string B8A = "Keyboard Int'l 4";
         internal const string B8B = "Keyboard Int'l 5";
         internal const string B8C = "Keyboard Int'l 6";

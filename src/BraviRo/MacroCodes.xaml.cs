@@ -218,7 +218,7 @@ namespace BraviRo
       {
         Type = MacroCodes.MotionToType(),
         Action = string.Empty,
-        Time = MacroCodes.MotionToCommand((short)position.X, (short)position.Y, bAbs),
+        Time = MacroCodes.MotionToCommand(Convert.ToInt16(position.X), Convert.ToInt16(position.Y), bAbs),
         Command = string.Empty,
         Codes = MacroCodes.MotionToMacroCode(position, bAbs)
       };

@@ -418,6 +418,7 @@ namespace BraviRo
             {
                 memoryGraphics.CopyFromScreen(rect.X , rect.Y, 0, 0, rect.Size, CopyPixelOperation.SourceCopy);
             }
+            memoryGraphics.Dispose();
 
             return memoryImage;
         }

@@ -183,6 +183,8 @@ namespace BraviRo
                         string strPathOld = macroNameToPath(Oldname);
                         strPathNew = macroNameToPath(name);
                         System.IO.File.Move(strPathOld, strPathNew);
+                        // The file now under the new name is this macro's own, so it is overwritten.
+                        bForce = true;
                     }
                     catch (System.Exception)
                     { }
@@ -598,7 +600,7 @@ namespace BraviRo
             if (IsNameNotExist(strBuild + Name + extName, (extName == ".grp") ? true : false)) return Name;
             else
             {
-                Regex reg = new Regex("[0-9]{2}$");
+                Regex reg = new Regex("_[0-9]{2}$");
                 if (reg.Match(Name).Success)
                     Name = Name.Substring(0, Name.Length - 3);
                 else if (IsNameNotExist(strBuild + Name + extName, (extName == ".grp") ? true : false)) return Name;
@@ -866,7 +868,7 @@ namespace BraviRo
                         return false;
                     }
 
-                    if (downlaodSoftwareFromWeb(Lines[1]))
+                    if (downlaodSoftwareFromWeb(Lines[index]))
                     {
                         bool bRetVal = ShowDialogForUpdating(false);
                         if (!bRetVal)
@@ -916,7 +918,7 @@ namespace BraviRo
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    string url = @"http://updates.example/fileadmin/downloads/UIX_SYSTEM/700M_EVO/Version.txt";
+                    string url = @"https://updates.example/fileadmin/downloads/UIX_SYSTEM/700M_EVO/Version.txt";
                     System.IO.Stream stream = webClient.OpenRead(url);
                     StreamReader reader = new StreamReader(stream, System.Text.Encoding.ASCII);
                     Lines[0] = reader.ReadLine();
@@ -935,7 +937,10 @@ namespace BraviRo
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    Uri url = new Uri(@"http://updates.example/fileadmin/downloads/UIX_SYSTEM/700M_EVO/" + file);
+                    // The name the server gives is kept to a file name, so the download stays in
+                    // the update folder.
+                    file = System.IO.Path.GetFileName(file);
+                    Uri url = new Uri(@"https://updates.example/fileadmin/downloads/UIX_SYSTEM/700M_EVO/" + file);
                     Project.ZipPath = Project.UpdateFolder + file;
                     // Specify a progress notification handler.
                     webClient.DownloadProgressChanged += (s, e) =>

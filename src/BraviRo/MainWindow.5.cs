@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -25,7 +26,8 @@ namespace BraviRo
     {
         /// <summary>
         /// Extracts every item of zipPath into folderPath through the Shell.Application COM object,
-        /// creating the folder if needed. Returns false when the zip is missing or any step throws.
+        /// creating the folder if needed, and returns once the files are written. Returns false
+        /// when the zip is missing or any step throws.
         /// </summary>
         public static bool UnZip(string zipPath, string folderPath)
         {
@@ -62,6 +64,21 @@ namespace BraviRo
                     vTo);
 
                 objComputerFolder.CopyHere(objZipFolder.Items(), vCpoy[0]);
+
+                // CopyHere returns while the Shell still writes the files, so each file of the
+                // archive is waited for until it stands in the folder at its full length.
+                using (ZipArchive zip = ZipFile.OpenRead(zipPath))
+                {
+                    foreach (ZipArchiveEntry entry in zip.Entries)
+                    {
+                        FileInfo file = new FileInfo(Path.Combine(folderPath, entry.FullName));
+                        while (entry.Name.Length > 0 && (!file.Exists || file.Length != entry.Length))
+                        {
+                            Thread.Sleep(100);
+                            file.Refresh();
+                        }
+                    }
+                }
             }
             catch (Exception)
             {
@@ -91,10 +108,10 @@ namespace BraviRo
                 return null;
             }
 
-            // The executable path is the zip path with ".zip" swapped for ".exe",
+            // The executable path is the zip path with its ".zip" ending swapped for ".exe",
             // case-insensitively, so "C:\Temp\Pack.ZIP" gives "C:\Temp\Pack.exe". It stays in the
             // zip's own folder, not Project.UpdateFolder.
-            return (Regex.Replace(zipPath, ".zip", ".exe", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
+            return (Regex.Replace(zipPath, @"\.zip$", ".exe", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
         }
         /// <summary>
         /// Reads the digits right after the first occurrence of identifier. nDotPos inserts a '.'
@@ -866,9 +883,6 @@ namespace BraviRo
                 else if (bDisOptionCancel)
                 {
                     dlg.DBTN_NO.IsEnabled = false;
-                    // In the short-message branch, bDisOptionCancel returns true at once and no
-                    // dialog is shown. The long branch shows the dialog with No disabled.
-                    return true;
                 }
                 if (!String.IsNullOrEmpty(strMsg))
                 {

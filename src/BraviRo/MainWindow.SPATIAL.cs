@@ -31,9 +31,11 @@ namespace BraviRo
                     try
                     {
                         // The copy overwrites a file of the same name in the current group. The
-                        // list item is appended either way.
+                        // list item is appended only for a new name.
+                        bool bExisted = File.Exists(macroNameToPath(openFile.SafeFileName, false));
                         File.Copy(openFile.FileName, macroNameToPath(openFile.SafeFileName, false), true);
-                        MACROLIST.Children.Add(createMacroItem(openFile.SafeFileName));
+                        if (!bExisted)
+                            MACROLIST.Children.Add(createMacroItem(openFile.SafeFileName));
                     }
                     catch (System.SystemException)
                     {
@@ -130,10 +132,8 @@ namespace BraviRo
             DlgMacroEdit dlgMacroEdit = new DlgMacroEdit();
             dlgMacroEdit.setSelectedLanguage(language);
             dlgMacroEdit.LoadMacroFromFile(selectedMacroName);
-            ShowDialog(dlgMacroEdit);
-            // The dialog result is not checked. Any change of name made in the dialog is copied to
-            // the list item's text and tooltip.
-            if (dlgMacroEdit.MACRONAME.Text != selectedMacroName)
+            // Only a saved change of name is copied to the list item's text and tooltip.
+            if (ShowDialog(dlgMacroEdit) == true && dlgMacroEdit.MACRONAME.Text != selectedMacroName)
             {
                 try
                 {

@@ -540,7 +540,7 @@ namespace BraviRo
                 m_Memory[29] = (byte)(val / 0x100);
                 m_Memory[26] = (byte)(val % 0x100);
                 m_Memory[27] = (byte)(val / 0x100);
-                InformCpiChanged(DPI3_SLIDERY);
+                InformCpiChanged(DPI3_SLIDER);
             }
             else if (finder.Name == "DPI4_X" && IDP.IsChecked == true)
             {
@@ -560,7 +560,7 @@ namespace BraviRo
                 m_Memory[33] = (byte)(val / 0x100);
                 m_Memory[30] = (byte)(val % 0x100);
                 m_Memory[31] = (byte)(val / 0x100);
-                InformCpiChanged(DPI4_SLIDERY);
+                InformCpiChanged(DPI4_SLIDER);
             }
 
             // The whole page is redrawn from m_Memory, so the sliders reflect what was stored
@@ -784,6 +784,8 @@ namespace BraviRo
             }
 
 
+
+            installedFonts.Dispose();
 
             // CurFontFamily is not cleared on entry. An unknown name therefore keeps any family
             // set earlier, and null falls back to the window's own font with a false result.

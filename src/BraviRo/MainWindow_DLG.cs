@@ -437,9 +437,10 @@ namespace BraviRo
 
             selectedLEDUI_DPI(m_Memory[17] & 0xF);
 
+            // Every level shows the front zone's one setting, kept alike in the first three blocks.
             // For level code 3, offset 159 decides the effect: 0 shows Swift and any other value
             // shows Flow. Code 4 always shows Flow.
-            switch (updateLEDUI_DPILevel(m_nLEDDpi))
+            switch (updateLEDUI_DPILevel(0))
             {
                 case 0: OptionLED1_Selected(LED1_OFF, null); break;
                 case 1: OptionLED1_Selected(LED1_ON, null); break;
@@ -469,8 +470,15 @@ namespace BraviRo
 
         public void selectedLEDUI_DPI(int nDpi)
         {
-            this.LBTN_DPI1.IsChecked = true;
-            m_nLEDDpi = 0;
+            // The active level's button is checked; a level outside 0 to 3 checks the first.
+            switch (nDpi)
+            {
+                case 1: this.LBTN_DPI2.IsChecked = true; break;
+                case 2: this.LBTN_DPI3.IsChecked = true; break;
+                case 3: this.LBTN_DPI4.IsChecked = true; break;
+                default: this.LBTN_DPI1.IsChecked = true; nDpi = 0; break;
+            }
+            m_nLEDDpi = nDpi;
         }
 
         /// <summary>

@@ -265,9 +265,9 @@ namespace BraviRo {
             {
                 if ( IcGM.writeProfile( m_Memory.Mode, m_Memory.getBuffer, 896, null))
                 {
-                    // The flag is set to the argument rather than cleared. With the default true,
-                    // the buffer stays marked as modified after a successful write.
-                    m_Memory.IsModified = bDiscardModifiedValue;
+                    // With the default true, the flag is cleared after a successful write; false
+                    // keeps the buffer marked as modified.
+                    m_Memory.IsModified = !bDiscardModifiedValue;
                 }
                 else
                 {
@@ -282,9 +282,7 @@ namespace BraviRo {
         {
             bool bIsValid;
             // The && short-circuits, so the file is saved only after the device write succeeds.
-            // The bDiscardModifiedValue argument is not passed on, and the device write always
-            // uses its default.
-            return WriteConfigurationToDevice() && saveProfile( Project.ProfileNameByMode[m_Memory.Mode], ref m_Memory.Profile, out bIsValid );
+            return WriteConfigurationToDevice(bDiscardModifiedValue) && saveProfile( Project.ProfileNameByMode[m_Memory.Mode], ref m_Memory.Profile, out bIsValid );
         }
 
         public int getCurrentSelectedMacro()

@@ -120,13 +120,16 @@ namespace MainPage
 
         static bool result = false;
         /// <summary>
-        /// Opens the device path for each call, sends one feature report, waits CommandDelay ms and
-        /// closes the handle; an empty path returns false without any I/O.
+        /// Opens the device path for each call, sends one feature report of Length bytes (a
+        /// shorter command is padded with zeros), waits CommandDelay ms and closes the handle; an
+        /// empty path returns false without any I/O.
         /// </summary>
         internal static bool SetFeature(byte[] SFBuffer, Object DevicePath, uint Length)
         {
             if (DevicePath.ToString().Length > 0)
             {
+                if (SFBuffer.Length < Length)
+                    Array.Resize(ref SFBuffer, (int)Length);
 
 
                 // Access is 0 and 0xC0000000 is passed as the flags argument, so the handle opens
@@ -144,9 +147,8 @@ namespace MainPage
         }
 
         /// <summary>
-        /// Reads a feature report whose first byte is the report ID; on failure byte 0 becomes
-        /// 0xFF, and an empty path returns a one-byte {0xFF}, so callers reading later indexes can
-        /// go out of range.
+        /// Reads a feature report whose first byte is the report ID; on failure, and for an empty
+        /// path, byte 0 of the ByteLength bytes returned is 0xFF.
         /// </summary>
         internal static byte[] GetFeature(byte ID, Object DevicePath, int ByteLength)
         {
@@ -173,7 +175,9 @@ namespace MainPage
                 }
 
             }
-            return new byte[] { 0xFF };
+            byte[] Failed = new byte[Math.Max(ByteLength, 1)];
+            Failed[0] = 0xFF;
+            return Failed;
 
         }
 
@@ -204,6 +208,8 @@ namespace MainPage
                 do
                 {
 
+                    if (SFBuffer.Length < Length)
+                        Array.Resize(ref SFBuffer, (int)Length);
                     IntPtr Handle = NativeMethods.CreateFile(DevicePath.ToString(), 0, 3, IntPtr.Zero, NativeMethods.OPEN_EXISTING, 0xC0000000, IntPtr.Zero);
                     result = NativeMethods.HidD_SetFeature(Handle, SFBuffer, Length);
                     CloseHandle(Handle);
@@ -290,10 +296,10 @@ namespace MainPage
             byte[] GetBuffer = HIDSetFeature(new byte[] { 0x0C, 0xDF, 0xEC, 0x00, 0x00, 0x00 }, DevicePath, DevicePath, 0x00000404, 0x0C, 1, 0x00000404
                                     , 5);
 
-            // If flag byte 0xEC is not 1, the defaults have not been written yet: 128 default
-            // bytes are written to addresses 4096+768+i, 5120+768+i and 6144+768+i, e.g. i=0 gives
-            // 0x1300, 0x1700 and 0x1B00.
-            if (GetBuffer[4] != 1) //未初始化
+            // If the flag byte 0xEC is read (0xB0) and is not 1, the defaults have not been written
+            // yet: 128 default bytes are written to addresses 4096+768+i, 5120+768+i and
+            // 6144+768+i, e.g. i=0 gives 0x1300, 0x1700 and 0x1B00.
+            if (GetBuffer[0] == 0xB0 && GetBuffer[4] != 1) //未初始化
             {
                 for (int i = 0; i < 128; i++)
                 {

@@ -103,7 +103,10 @@ namespace BraviRo.Tests
         public void EmptyPathReturnsWithoutIO()
         {
             Assert.False(Functions.SetFeature(new byte[] { 0x0C, 0xC4, 0x07, 0x01, 0x00, 0x00 }, "", 0x805));
-            Assert.Equal(new byte[] { 0xFF }, Functions.GetFeature(0x0C, "", 0x805));
+            byte[] failed = Functions.GetFeature(0x0C, "", 0x805);
+            Assert.Equal(0x805, failed.Length);
+            Assert.Equal(0xFF, failed[0]);
+            Assert.Equal(0, Functions.getCurrentProfile(""));
             Assert.Equal(new byte[0x404], Functions.HIDSetFeature(new byte[] { 0x0C, 0xC4, 0x08, 0x00, 0x00 }, "", "", 0x404, 0x0C, 1, 0x404, 5));
 
             byte[] buffer = null;
