@@ -32,8 +32,9 @@ namespace BraviRo
                     {
                         // The copy overwrites a file of the same name in the current group. The
                         // list item is appended only for a new name.
-                        bool bExisted = File.Exists(macroNameToPath(openFile.SafeFileName, false));
-                        File.Copy(openFile.FileName, macroNameToPath(openFile.SafeFileName, false), true);
+                        string strTarget = macroNameToPath(openFile.SafeFileName, false);
+                        bool bExisted = File.Exists(strTarget);
+                        File.Copy(openFile.FileName, strTarget, true);
                         if (!bExisted)
                             MACROLIST.Children.Add(createMacroItem(openFile.SafeFileName));
                     }
